@@ -88,10 +88,9 @@ namespace System.Data.OleDb
             _Sqlite = sqlite;
         }
 
-        public OleDbParameter Add(OleDbParameter value)
+        public void Add(OleDbParameter value)
         {
             _Sqlite.Add(value.Sqlite);
-            return value;
         }
     }
 
@@ -101,13 +100,11 @@ namespace System.Data.OleDb
 
         public CommandType CommandType
         {
-            get { return Sqlite.CommandType; }
             set { Sqlite.CommandType = value; }
         }
 
         public string CommandText
         {
-            get { return Sqlite.CommandText; }
             set { Sqlite.CommandText = value; }
         }
 
