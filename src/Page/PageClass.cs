@@ -38,8 +38,7 @@ namespace WelriNo.Data.Page
             // Decimal division keeps the fraction for Ceiling. For example, 45 rows at PageSize 10
             // gives 4.5, which rounds up to 5 pages, and 0 rows gives 0 pages. A PageSize of 0
             // throws DivideByZeroException.
-            decimal rowsCount = (decimal)RowsCount / (decimal)PageSize;
-            _PageCount = Convert.ToInt32(Math.Ceiling(rowsCount));
+            _PageCount = Convert.ToInt32(Math.Ceiling((decimal)RowsCount / PageSize));
 
             PagedDataSource pagedData = new PagedDataSource();
             if (!pagedData.IsFirstPage)
