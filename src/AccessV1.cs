@@ -294,7 +294,7 @@ namespace WelriNo.Data
                     sqlDataAdapter.MissingSchemaAction = MissingSchemaAction.AddWithKey;
                     sqlDataAdapter.Fill(dataSet, tableName);
                 }
-                catch (System.Data.OleDb.OleDbException ex)
+                catch (OleDbException ex)
                 {
                     throw ex;
                 }
